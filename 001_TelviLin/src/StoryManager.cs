@@ -53,6 +53,7 @@ namespace TelviLin
 
         private void EndStory()
         {
+            Debug.Log("The story has ended");
         }
     }
 }
