@@ -78,8 +78,8 @@ public class GameManager : MonoBehaviour
     public void EndGame()
     {
         Time.timeScale = 1;
-        WaveManager.Instance.Revert();
         SpawnManager.Instance.Revert();
+        WaveManager.Instance.Revert();
         PlayerAbilityController.Instance.Revert();
         selectedPlayerStats.Revert();
         Player.Instance.Revert();
