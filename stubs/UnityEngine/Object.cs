@@ -28,8 +28,6 @@ namespace UnityEngine
 
         public override int GetHashCode() => base.GetHashCode();
 
-        public override string ToString() => name;
-
         public static void Destroy(Object obj) => StandIn.Destroy(obj);
 
         // There is one scene, so nothing is ever unloaded.
