@@ -134,22 +134,33 @@ public class GameTests
     }
 
     [Fact]
-    public void ShootingSendsBulletsTowardTheAimedPoint()
+    public void ShootingSendsBulletsTowardTheAimedPointOnceTheReloadIsOver()
     {
         Click("play");
+        // Off the ground, the player keeps its facing and shoots along it.
+        Input.mousePosition = new Vector3(200, 13, 0);
+        _scene.Inputs.shoot = true;
+        Wait(0.2f);
+        var first = Assert.Single(Bullets());
+        Assert.Equal(1, first.transform.forward.z, 3);
+        Assert.Equal(1, _scene.Player.transform.forward.z, 3);
+
+        // A press within the gun's 0.5 s reload fires when the reload is over.
         Input.mousePosition = new Vector3(10, 13, 0);
         _scene.Inputs.shoot = true;
         Wait(0.2f);
-
-        var bullet = Assert.Single(Bullets());
+        Assert.Single(Bullets());
+        Wait(0.4f);
+        var bullet = Assert.Single(Bullets(), b => b != first);
         Assert.True(bullet.transform.position.x > 0.5f);
         Assert.Equal(13, bullet.transform.position.z, 3);
         Assert.Equal(1, _scene.Player.transform.forward.x, 3);
 
         GameManager.Instance.GetPlayerStats().NewWeapon("Bubble Shotgun", "", null, 6, 1, 1, 4);
+        Wait(0.5f);
         _scene.Inputs.shoot = true;
         StandIn.Frame(1 / 30f);
-        Assert.Equal(5, Bullets().Length);
+        Assert.Equal(6, Bullets().Length);
     }
 
     [Fact]
@@ -174,6 +185,30 @@ public class GameTests
         Assert.Equal("Wave 3", _scene.WaveTitle.text);
     }
 
+    // A batch with more slots than free spawn points leaves spawns waiting for a point.
+    private static void SpawnCrowd(int enemies, int atATime)
+    {
+        var crowd = ScriptableObject.CreateInstance<Wave>();
+        (crowd.EnemiesCount, crowd.AllowedEnemyTypes, crowd.EnemiesAtATime) = (enemies, EnemyType.KnifeDasher, atATime);
+        WaveManager.Instance.SpawnEnemies(crowd);
+    }
+
+    [Fact]
+    public void SpawnerPlacesEachWaitingEnemyOnceAndFreesItsPoints()
+    {
+        Click("play");
+        SpawnCrowd(4, 5);
+        Wait(8);
+
+        Assert.Equal(6, Enemies().Length);
+        Assert.All(_scene.SpawnPoints, p => Assert.False(p.GetComponent<Spawnpoint>().IsSpawning));
+        // The second Revert finds no wave left to deactivate.
+        SpawnManager.Instance.Revert();
+        SpawnManager.Instance.Revert();
+        Assert.Equal(2, Enemies().Length);
+        Assert.DoesNotContain("Exception", _log.ToString());
+    }
+
     [Fact]
     public void EnemyThatReachesThePlayerDamagesIt()
     {
@@ -189,6 +224,9 @@ public class GameTests
     {
         Click("play");
         ClearWave();
+        // Spawns still waiting for a point when the player dies do not come back in the replay.
+        SpawnCrowd(12, 12);
+        Wait(3.6f);
         _scene.Player.GetComponent<CharacterHealth>().TakeDamage(100);
 
         Assert.True(_scene.MainMenu.activeSelf);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -10,6 +11,7 @@ public class LandmineAction : AbilityAction
     [SerializeField] private float landmineExplosionRadius = 5.0f;
     [SerializeField] private float landmineDamage = 50.0f;
     public UnityEvent OnExplode;
+    private bool _exploded;
 
     // Logic for when the player (or an enemy) hits the landmine
     void OnTriggerEnter(Collider other)
@@ -34,15 +36,21 @@ public class LandmineAction : AbilityAction
 
     public void Explode()
     {
+        // Destroy waits for the frame's end, so later triggers of the same step must not explode
+        // the mine again.
+        if (_exploded) return;
+        _exploded = true;
         Debug.Log("Landmine exploded!");
         OnExplode?.Invoke();
 
-        // Only colliders with an Enemy on the same object take damage, unlike the trigger check,
-        // which also searches parents.
+        // As in the trigger check, parents are searched too; each enemy takes damage once, however
+        // many of its colliders are in the radius.
         Collider[] colliders = Physics.OverlapSphere(transform.position, landmineExplosionRadius);
+        HashSet<Enemy> damaged = new HashSet<Enemy>();
         foreach (Collider nearbyObject in colliders)
         {
-            if (nearbyObject.TryGetComponent<Enemy>(out Enemy enemy))
+            Enemy enemy = nearbyObject.GetComponentInParent<Enemy>();
+            if (enemy != null && damaged.Add(enemy))
             {
                 enemy.TakeDamage(landmineDamage);
             }

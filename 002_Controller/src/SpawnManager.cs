@@ -64,15 +64,15 @@ public class SpawnManager : Singleton<SpawnManager>
                 break;
             }
 
-            // Once every enemy in the list has been placed, spawning stops until the next wave
-            // sets it up again.
+            // Once every enemy in the list has been handed to a spawn, spawning stops until the
+            // next wave sets it up again.
             if (currentSpawns >= _spawningList.Length)
             {
                 _startSpawning = false;
                 yield break;
             }
 
-            Enemy enemy = _spawningList[currentSpawns];
+            Enemy enemy = _spawningList[currentSpawns++];
             StartCoroutine(SpawnEnemyCoroutine(enemy));
         }
     }
@@ -95,15 +95,11 @@ public class SpawnManager : Singleton<SpawnManager>
                     enemy.gameObject.transform.rotation = spawnPoint.rotation;
                     enemy.ResetEnemy();
 
-                    // currentSpawns is shared by every running spawn coroutine. The entry at its
-                    // current value is activated, then the index advances.
-                    if (_spawningList[currentSpawns] != null)
+                    if (enemy != null)
                     {
-						_spawningList[currentSpawns].gameObject.SetActive(true);
-						_spawningList[currentSpawns].Initialize();
+						enemy.gameObject.SetActive(true);
+						enemy.Initialize();
 					}
-
-					currentSpawns++;
 
                     enemySpawned = true;
                     // The point stays reserved for 2 seconds after the enemy appears, so two
@@ -137,12 +133,18 @@ public class SpawnManager : Singleton<SpawnManager>
 
     public void Revert()
 	{
+        // Spawns still waiting for a point stop, and the points they hold are freed.
+        StopAllCoroutines();
+        foreach (Transform spawnPoint in spawnPoints)
+        {
+            if (spawnPoint.TryGetComponent(out Spawnpoint spawnpointComponent)) spawnpointComponent.IsSpawning = false;
+        }
         currentSpawns = 0;
 		_currentTimer = 0.0f;
 		_startSpawning = false;
 
-		// Deactivates every enemy of the current wave, so the pool can hand them out again.
-		foreach (var enemy in _spawningList)
+		// Deactivates every enemy of the current wave, if any, so the pool can hand them out again.
+		foreach (var enemy in _spawningList ?? new Enemy[0])
 		{
             enemy.ResetEnemy();
 			enemy.gameObject.SetActive(false);

@@ -181,7 +181,7 @@ public class WaveManager : Singleton<WaveManager>
         _remainingWaveTime = 0f;
         _currentWave = null;
 
-        foreach (Enemy enemy in _enemiesInWave)
+        foreach (Enemy enemy in _enemiesInWave ?? new Enemy[0])
         {
             enemy.ResetEnemy();
             enemy.gameObject.SetActive(false);

@@ -164,6 +164,8 @@ namespace UnityEngine
     {
         public Coroutine StartCoroutine(IEnumerator routine) => StandIn.StartCoroutine(this, routine);
 
+        public void StopAllCoroutines() => StandIn.StopAllCoroutines(this);
+
         public static void print(object message) => Debug.Log(message);
 
         internal override void Call(string method, object argument) => StandIn.Invoke(this, method, argument);

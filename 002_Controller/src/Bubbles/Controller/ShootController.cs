@@ -37,6 +37,7 @@ namespace Bubbles.Controller
 
         [SerializeField] AudioSource audioSource;
         [SerializeField] private Vector3 aimDirection;
+        private bool isReloading;
 
         private void Awake()
         {
@@ -51,16 +52,16 @@ namespace Bubbles.Controller
 
         private void Update()
         {
-            // The shoot flag is cleared in Shoot, so one press fires one volley; this check does
-            // not wait for the previous volley's reload to finish.
-            if (starterAssetsInputs.shoot) HandleShoot();
+            // The shoot flag is cleared in Shoot, so one press fires one volley; a press during a
+            // volley or its reload fires once the reload is over.
+            if (starterAssetsInputs.shoot && !isReloading) HandleShoot();
         }
 
         private void HandleShoot()
         {
-            // Each call moves layer 1 only a fraction of the way toward 100 (Time.deltaTime * 10),
-            // so a single shot nudges the weight rather than setting it.
-            TransitionAnimationLayerOf(1, animator.GetLayerWeight(1), 100f);
+            // Each call moves layer 1 only a fraction of the way toward full weight 1
+            // (Time.deltaTime * 10), so a single shot nudges the weight rather than setting it.
+            TransitionAnimationLayerOf(1, animator.GetLayerWeight(1), 1f);
 
             toggleSprint(false);
             Aim();
@@ -69,17 +70,17 @@ namespace Bubbles.Controller
 
         private void Shoot()
         {
-            // Each press starts a new coroutine, so volleys from several presses can overlap.
+            // Each press starts a new coroutine; the next press waits for its reload.
             StartCoroutine(FireBulletsWithDelay(GameManager.Instance.GetPlayerStats().GetReloadTime()));
             starterAssetsInputs.shoot = false;
         }
 
         private IEnumerator FireBulletsWithDelay(float reload, int amount = 1)
         {
-            // A missed raycast gives Vector3.zero, so the aim direction then points from the
-            // player toward the world origin.
+            isReloading = true;
+            // A missed raycast keeps the player's current facing.
             var (mouseResult, mouseWorldPosition) = GetMousePosition();
-            var aimDirection = ((mouseWorldPosition - transform.position).normalized);
+            var aimDirection = mouseResult ? ((mouseWorldPosition - transform.position).normalized) : transform.forward;
             // Flattening keeps the player and bullets level; if the cursor hit lies straight above
             // or below the player, the direction becomes zero.
             aimDirection.y = 0;
@@ -131,6 +132,7 @@ namespace Bubbles.Controller
 
 
             yield return new WaitForSeconds(reload);
+            isReloading = false;
         }
 
         /// <summary>
