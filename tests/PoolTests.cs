@@ -3,13 +3,15 @@ using Bubbles.Controller;
 using UnityEngine;
 using Xunit;
 
-// The pools and the bullet, on the pieces of the start's scene.
+// The pools, the bullet and the landmine, on the pieces of the start's scene.
 public class PoolTests
 {
+    private readonly GameScene _scene;
+
     public PoolTests()
     {
         StandIn.Reset();
-        GameScene.Build();
+        _scene = GameScene.Build();
     }
 
     private static Enemy MakeEnemy(EnemyType type, Vector3 position, bool active = true)
@@ -65,5 +67,25 @@ public class PoolTests
 
         Assert.Equal(new[] { full - 10, full - 10, full }, System.Array.ConvertAll(enemies, e => e.GetComponent<CharacterHealth>().GetRemainingHealth()));
         Assert.False(bullet.activeSelf);
+    }
+
+    [Fact]
+    public void LandmineExplodesOnceAndDamagesEnemiesThroughChildColliders()
+    {
+        Time.timeScale = 1;
+        var enemies = new[] { MakeEnemy(EnemyType.KnifeDasher, new Vector3(20, 1, -20)), MakeEnemy(EnemyType.KnifeDasher, new Vector3(21, 1, -20)) };
+        var body = new GameObject("Body");
+        body.transform.SetParent(enemies[1].transform);
+        body.transform.position = enemies[1].transform.position;
+        body.AddComponent<BoxCollider>().isTrigger = true;
+        Object.Destroy(enemies[1].GetComponent<BoxCollider>());
+        var health = System.Array.ConvertAll(enemies, e => StandIn.Set(e.GetComponent<CharacterHealth>(), "_currentHealth", 200f));
+        int explosions = 0;
+        Object.Instantiate(_scene.Landmine, new Vector3(20.5f, 1, -20), Quaternion.identity).GetComponent<LandmineAction>().OnExplode.AddListener(() => explosions++);
+
+        StandIn.Frame(1 / 30f);
+
+        Assert.Equal(1, explosions);
+        Assert.Equal(new[] { 150f, 150f }, System.Array.ConvertAll(health, h => h.GetRemainingHealth()));
     }
 }

@@ -61,25 +61,4 @@ public class RuleTests
         stats.NewWeapon("Bubble Gun", "", null, 10, 2, 0.5f, 1);
         Assert.Equal(20, stats.GetCurrentBulletDamage());
     }
-
-    [Fact]
-    public void LandmineExplodesOnceAndDamagesEnemiesThroughChildColliders()
-    {
-        var scene = GameScene.Build();
-        Time.timeScale = 1;
-        var enemies = new[] { 20f, 21f }.Select(x => Object.Instantiate(EnemyPrefabManager.Instance.GetPrefabForType(EnemyType.KnifeDasher), new Vector3(x, 1, -20), Quaternion.identity).GetComponent<Enemy>()).ToArray();
-        var body = new GameObject("Body");
-        body.transform.SetParent(enemies[1].transform);
-        body.transform.position = enemies[1].transform.position;
-        body.AddComponent<BoxCollider>().isTrigger = true;
-        Object.Destroy(enemies[1].GetComponent<BoxCollider>());
-        var health = System.Array.ConvertAll(enemies, e => StandIn.Set(e.GetComponent<CharacterHealth>(), "_currentHealth", 200f));
-        int explosions = 0;
-        Object.Instantiate(scene.Landmine, new Vector3(20.5f, 1, -20), Quaternion.identity).GetComponent<LandmineAction>().OnExplode.AddListener(() => explosions++);
-
-        StandIn.Frame(1 / 30f);
-
-        Assert.Equal(1, explosions);
-        Assert.Equal(new[] { 150f, 150f }, System.Array.ConvertAll(health, h => h.GetRemainingHealth()));
-    }
 }
