@@ -132,7 +132,7 @@ public class GameManager : MonoBehaviour
                 // Levels up the shared WeaponStats entry in weaponsList, so the increase persists
                 // for later rolls of the same weapon.
                 Debug.Log(selectedWeapon.LevelUpWeapon(1));
-                selectedPlayerStats.NewWeapon(selectedWeapon.weaponName, selectedWeapon.description, selectedWeapon.icon, selectedWeapon.damagePerBullet, selectedWeapon.level, selectedWeapon.reloadTime, selectedWeapon.bulletsPerFire);; 
+                selectedPlayerStats.NewWeapon(selectedWeapon.weaponName, selectedWeapon.description, selectedWeapon.icon, selectedWeapon.damagePerBullet, selectedWeapon.level, selectedWeapon.reloadTime, selectedWeapon.bulletsPerFire);
                 break;
         }
     }

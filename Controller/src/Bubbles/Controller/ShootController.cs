@@ -209,8 +209,7 @@ namespace Bubbles.Controller
 
         void TransitionAnimationLayerOf(int layerIndex, float weight_a, float weight_b)
         {
-            // Always writes layer 1, whatever layerIndex is passed.
-            animator.SetLayerWeight(1, Mathf.Lerp(weight_a, weight_b, Time.deltaTime * 10f));
+            animator.SetLayerWeight(layerIndex, Mathf.Lerp(weight_a, weight_b, Time.deltaTime * 10f));
         }
     }
 }
